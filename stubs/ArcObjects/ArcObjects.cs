@@ -159,12 +159,17 @@ namespace ESRI.ArcGIS.Geodatabase
 
         public IFeatureClass CreateFeatureClass(string name, IFields fields, UID clsid, UID extClsid, esriFeatureType featureType, string shapeFieldName, string configKeyword)
         {
-            featureClasses.Add(name, new FeatureClass(fields));
-            return featureClasses[name];
+            IFeatureClass featureClass = new FeatureClass(fields);
+            featureClasses.Add(name, featureClass);
+            return featureClass;
         }
 
         public IFeatureClass OpenFeatureClass(string name) => featureClasses.TryGetValue(name, out IFeatureClass featureClass) ? featureClass : throw new COMException("No feature class " + name);
 
-        public IRasterDataset OpenRasterDataset(string name) => File.Exists(Path.Combine(path, name)) ? new RasterDataset(Path.Combine(path, name)) : throw new COMException("No raster dataset " + name);
+        public IRasterDataset OpenRasterDataset(string name)
+        {
+            string file = Path.Combine(path, name);
+            return File.Exists(file) ? new RasterDataset(file) : throw new COMException("No raster dataset " + name);
+        }
     }
 }
