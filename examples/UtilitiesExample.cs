@@ -10,7 +10,8 @@ Utilities.AddFieldToFeatureClass(created, args[2], esriFieldType.esriFieldTypeSt
 IFields fields = Utilities.GetFeatureClass(workspace, args[1]).Fields;
 for (int i = 0; i < fields.FieldCount; i++)
 {
-    Console.WriteLine(fields.get_Field(i).Name + " " + fields.get_Field(i).Type);
+    IField field = fields.get_Field(i);
+    Console.WriteLine(field.Name + " " + field.Type);
 }
 Console.WriteLine("NeverCreated: " + (Utilities.GetFeatureClass(workspace, "NeverCreated") ?? (object)"null"));
 
