@@ -71,6 +71,7 @@ public class UtilitiesTests
     [InlineData(110, 1, 4, "5 minutes remaining")]
     [InlineData(80.5, 1, 2, "1 minute,20 seconds remaining")]
     [InlineData(30.5, 1, 2, "30 seconds remaining")]
+    [InlineData(30.5, 0, 2, "30 seconds remaining")]
     public void GetTimeRemainingStringNamesTheLargestUnitLeft(double secondsElapsed, int count, int totalCount, string expected)
     {
         DateTime startTime = DateTime.Now.AddSeconds(-secondsElapsed);
