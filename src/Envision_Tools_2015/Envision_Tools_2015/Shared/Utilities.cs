@@ -32,7 +32,7 @@ namespace EnvisionTools.Shared
         public static string GetTimeRemainingString(DateTime startTime, int count, int totalCount)
         {
             TimeSpan timeSpan = DateTime.Now.Subtract(startTime);
-            TimeSpan timeRemaining = new TimeSpan(Convert.ToInt64((timeSpan.Ticks / ((double)Math.Max(count, 1)/(double)totalCount)) - timeSpan.Ticks));
+            TimeSpan timeRemaining = new TimeSpan(Convert.ToInt64((timeSpan.Ticks / ((double)Math.Max(count, 1)/totalCount)) - timeSpan.Ticks));
 
             StringBuilder sb = new StringBuilder();
 
